@@ -6,6 +6,7 @@ using Curtain.Framework.GDI;
 using ZXing;
 using ZXing.QrCode;
 using ZXing.QrCode.Internal;
+using Encoder = ZXing.QrCode.Internal.Encoder;
 namespace Curtain.Framework.Barcode.QRCode
 {
     /// <summary>
@@ -92,7 +93,7 @@ namespace Curtain.Framework.Barcode.QRCode
                 QRCodeData data = new QRCodeData(m.Width);
                 data.Text = contents;
                 data.MaskPattern = code.MaskPattern;
-                data.Mode = code.Mode.Name;
+                data.Mode = code.Mode.Name.ToString();
                 data.Version = code.Version.VersionNumber;
                 data.Options = options;
                 for (int y = 0; y < m.Height; y++)
