@@ -25,19 +25,23 @@ namespace Curtain.Framework.Async
         public static IAsyncInvoker Invoke<T>(Func<T> method, Action<T> callback, string code = null)
         {
             string mcode = GetMethodCode(method.Method, code);
-            // If the same method and code is already running, that invoker is returned and the new
-            // callback and argument are ignored.
-            if (AsyncList.ContainsKey(mcode))
+            // One lock makes the check and the add one step; BeginInvoke does not block.
+            lock (AsyncList)
             {
-                return AsyncList[mcode];
+                // If the same method and code is already running, that invoker is returned and the
+                // new callback and argument are ignored.
+                if (AsyncList.ContainsKey(mcode))
+                {
+                    return AsyncList[mcode];
+                }
+                var item = new AsyncInvoker<T>(code, method, callback);
+                item.FactoryCode = mcode;
+                // Registered before the call starts so a call that finishes at once can still
+                // remove its entry.
+                AsyncList.Add(mcode, item);
+                item.Invoke();
+                return item;
             }
-            var item = new AsyncInvoker<T>(code, method, callback);
-            item.FactoryCode = mcode;
-            // Registered before the call starts so a call that finishes at once can still remove
-            // its entry.
-            AsyncList.Add(mcode, item);
-            item.Invoke();
-            return item;
         }
         /// <summary>
         /// 异步处理
@@ -49,15 +53,18 @@ namespace Curtain.Framework.Async
         public static IAsyncInvoker Invoke<K, T>(K arg, Func<K, T> method, Action<T> callback, string code = null)
         {
             string mcode = GetMethodCode(method.Method, code);
-            if (AsyncList.ContainsKey(mcode))
+            lock (AsyncList)
             {
-                return AsyncList[mcode];
+                if (AsyncList.ContainsKey(mcode))
+                {
+                    return AsyncList[mcode];
+                }
+                var item = new AsyncInvoker<K, T>(code, method, callback);
+                item.FactoryCode = mcode;
+                AsyncList.Add(mcode, item);
+                item.Invoke(arg);
+                return item;
             }
-            var item = new AsyncInvoker<K, T>(code, method, callback);
-            item.FactoryCode = mcode;
-            AsyncList.Add(mcode, item);
-            item.Invoke(arg);
-            return item;
         }
         /// <summary>
         /// 获取调用方法的异步处理器
@@ -86,9 +93,12 @@ namespace Curtain.Framework.Async
         /// <returns>调用方法的异步处理器，不存在则返回null</returns>
         public static IAsyncInvoker GetInvoker(string factoryCode)
         {
-            if (AsyncList.ContainsKey(factoryCode))
+            lock (AsyncList)
             {
-                return AsyncList[factoryCode];
+                if (AsyncList.ContainsKey(factoryCode))
+                {
+                    return AsyncList[factoryCode];
+                }
             }
             return null;
         }
@@ -120,10 +130,11 @@ namespace Curtain.Framework.Async
         public static bool Cancel(string factoryCode)
         {
             // Returns true when an entry existed, even though CancelInvoke then waits for the call
-            // to finish.
-            if (AsyncList.ContainsKey(factoryCode))
+            // to finish, outside the lock.
+            IAsyncInvoker item = GetInvoker(factoryCode);
+            if (item != null)
             {
-                AsyncList[factoryCode].CancelInvoke();
+                item.CancelInvoke();
                 return true;
             }
             return false;
@@ -155,9 +166,10 @@ namespace Curtain.Framework.Async
         /// <returns>true为处于回调之前，false为不处于回调之前，null为不存在</returns>
         public static bool? IsDoing(string factoryCode)
         {
-            if (AsyncList.ContainsKey(factoryCode))
+            IAsyncInvoker item = GetInvoker(factoryCode);
+            if (item != null)
             {
-                return AsyncList[factoryCode].IsDoing;
+                return item.IsDoing;
             }
             return null;
         }

@@ -12,6 +12,11 @@ namespace Curtain.Framework.Async
         /// </summary>
         public bool Cancel { get; private set; }
         /// <summary>
+        /// Set by CallBack once it has taken the call's result, after which a cancel no longer
+        /// ends the call.
+        /// </summary>
+        private bool _ending;
+        /// <summary>
         /// 标记
         /// </summary>
         public string Code { get; private set; }
@@ -69,11 +74,12 @@ namespace Curtain.Framework.Async
         /// <returns>异步调用的结果</returns>
         public IAsyncResult Invoke()
         {
+            // Set before the call starts, so a method that returns at once cannot finish first.
+            this.IsDoing = true;
             // Delegate BeginInvoke runs the method on a thread-pool thread and then calls CallBack
             // there.
             var result = Method.BeginInvoke(CallBack, null);
             this.Result = result;
-            this.IsDoing = true;
             return result;
         }
         /// <summary>
@@ -87,7 +93,20 @@ namespace Curtain.Framework.Async
                 // Removed first so a new Invoke with the same key can start straight away.
                 if (this.FactoryCode != null)
                 {
-                    AsyncFactory.AsyncList.Remove(this.FactoryCode);
+                    lock (AsyncFactory.AsyncList)
+                    {
+                        AsyncFactory.AsyncList.Remove(this.FactoryCode);
+                    }
+                }
+                // Cancel is set under the lock that CallBack takes, so only one of the two calls
+                // EndInvoke; a callback that has already started is left to finish.
+                lock (this)
+                {
+                    if (this._ending)
+                    {
+                        return true;
+                    }
+                    this.Cancel = true;
                 }
                 // EndInvoke blocks until the method returns and throws any exception it raised;
                 // the flags are still set.
@@ -106,13 +125,20 @@ namespace Curtain.Framework.Async
             {
                 if (this.FactoryCode != null)
                 {
-                    AsyncFactory.AsyncList.Remove(this.FactoryCode);
+                    lock (AsyncFactory.AsyncList)
+                    {
+                        AsyncFactory.AsyncList.Remove(this.FactoryCode);
+                    }
                 }
-                // After a cancel the result is not read and the callback is not run.
-                if (this.Cancel || this.Callback == null)
+                lock (this)
                 {
-                    this.IsDoing = false;
-                    return;
+                    // After a cancel the result is not read and the callback is not run.
+                    if (this.Cancel || this.Callback == null)
+                    {
+                        this.IsDoing = false;
+                        return;
+                    }
+                    this._ending = true;
                 }
                 var result = (AsyncResult)iar;
                 // The delegate taken from AsyncResult is the Method passed to BeginInvoke.

@@ -595,17 +595,18 @@ namespace Curtain.Framework.GDI
 
             int globalClr = 0;
             // Byte 10 is the packed field. Bit 0x80 marks a global color table, and its low 3 bits
-            // n give 2^(n+1) entries. Only a 256-entry table is scanned. With any other size no
-            // entries are read here, and the transparent index stays 0.
+            // n give 2^(n+1) entries, all of which are scanned. Without a matching entry the
+            // transparent index stays 0.
             if ((buf[10] & 0x80) > 0)
             {
-                globalClr = 1 << ((buf[10] & 0x07) + 1) == 256 ? 256 : 0;
+                globalClr = 1 << ((buf[10] & 0x07) + 1);
             }
+            int tableSize = globalClr;
             while (globalClr > 0)
             {
                 ms.Read(buf, 0, 3);
                 if (buf[0] == r && buf[1] == g && buf[2] == b)
-                    search = (byte)(256 - globalClr);
+                    search = (byte)(tableSize - globalClr);
                 outMs.Write(buf, 0, 3);
 
                 globalClr--;

@@ -106,14 +106,13 @@ namespace Curtain.Framework.Log
             }
 
             // A path with a colon after its first character is taken as absolute, such as a drive
-            // path. Any other path is combined with the logger's current directory. Calling this
-            // again with the same relative path nests it one more level each time.
+            // path. Any other path is combined with the default log directory.
             if (!string.IsNullOrWhiteSpace(path))
             {
                 if (path.IndexOf(':') > 0)
                     result._directory = path;
                 else
-                    result._directory = Path.Combine(result._directory, path);
+                    result._directory = Path.Combine(DefaultLogDirectory, path);
             }
             return result;
         }

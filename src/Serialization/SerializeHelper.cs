@@ -316,7 +316,7 @@ namespace Curtain.Framework.Serialization
         /// <returns></returns>
         public static string SerializeBinaryFormatterString(Object value)
         {
-            return ConvertHelper.ToString(SerializeBinaryFormatter(value));
+            return ConvertHelper.ToBase64(SerializeBinaryFormatter(value));
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace Curtain.Framework.Serialization
         /// <returns></returns>
         public static T DeserializeBinaryFormatter<T>(string data)
         {
-            return DeserializeBinaryFormatter<T>(ConvertHelper.ToBytes(data));
+            return DeserializeBinaryFormatter<T>(ConvertHelper.ToBytesFromBase64(data));
         }
 
         /// <summary>
@@ -528,6 +528,11 @@ namespace Curtain.Framework.Serialization
         /// <returns></returns>
         public static string SerializeString(Object value)
         {
+            // Binary output is carried as Base64; the text formats stay text.
+            if (_defaultSerializationType == SerializationType.BinaryFormatter)
+            {
+                return ConvertHelper.ToBase64(Serialize(value));
+            }
             return ConvertHelper.ToString(Serialize(value));
         }
 
@@ -611,6 +616,10 @@ namespace Curtain.Framework.Serialization
         /// <returns></returns>
         public static T Deserialize<T>(string data)
         {
+            if (_defaultSerializationType == SerializationType.BinaryFormatter)
+            {
+                return Deserialize<T>(ConvertHelper.ToBytesFromBase64(data));
+            }
             return Deserialize<T>(ConvertHelper.ToBytes(data));
         }
 

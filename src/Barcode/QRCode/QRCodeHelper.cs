@@ -271,10 +271,9 @@ namespace Curtain.Framework.Barcode.QRCode
                             g.PageUnit = GraphicsUnit.Pixel;
                             Rectangle rect = Rectangle.Empty;
                             rect.Size = options.LogoSize;
-                            // The logo is centred on the requested outer size, not on the bitmap,
-                            // so both agree only when no margin is used.
-                            rect.X = (data.QRWidth - options.LogoSize.Width) / 2;
-                            rect.Y = (data.QRHeight - options.LogoSize.Height) / 2;
+                            // The logo is centred on the bitmap it is drawn on.
+                            rect.X = (bitmap.Width - options.LogoSize.Width) / 2;
+                            rect.Y = (bitmap.Height - options.LogoSize.Height) / 2;
                             if (options.LogoBackColor != null && options.LogoBackColor.Value != Color.Transparent)
                             {
                                 g.FillRectangle(new SolidBrush(options.LogoBackColor.Value), rect);
