@@ -613,10 +613,14 @@ namespace Curtain.Framework.GDI
             }
 
             //Part B
-            bool hasGCExt = false;
+            bool hasGCExt = false, hasTransparency = false;
             while (true)
             {
                 ms.Read(buf, 0, 1);
+                // An image with no Graphic Control Extension before it, as libgdiplus writes,
+                // gets one that carries the transparent index.
+                if (buf[0] == 0x2C && !hasTransparency)
+                    outMs.Write(new byte[] { 0x21, 0xF9, 0x04, 0x01, 0x00, 0x00, search, 0x00 }, 0, 8);
                 outMs.Write(buf, 0, 1);
 
                 // 0x21 starts an extension. Any other byte, such as the image descriptor 0x2C,
@@ -652,6 +656,7 @@ namespace Curtain.Framework.GDI
                         //Graphic Control Extention block
                         buf[0] |= 0x01;
                         buf[3] = search;
+                        hasTransparency = true;
                     }
 
                     outMs.Write(buf, 0, count);
