@@ -305,6 +305,8 @@ namespace Curtain.Framework.Log
                     var st = new StackTrace(Thread.CurrentThread, true);
                     if (st != null)
                     {
+                        // StackFrameIndex moves the reported frame further out from the caller.
+                        index += this.StackFrameIndex;
                         // The index is clamped to the frames that exist, so an index that is too
                         // large reports the outermost frame rather than throwing.
                         if (index < 0)

@@ -32,6 +32,10 @@ namespace Curtain.Framework.Tests
             string warn = File.ReadAllText(Path.Combine(directory, "job14_warn_" + Today + ".log"));
             Assert.Contains("Message : careful", warn);
             Assert.Contains(typeof(LoggerTests).FullName + "[Void LoggersWriteDatedFilesByLevel()]", warn);
+            logger.StackFrameIndex = 1;
+            logger.OutputInfo("outer");
+            info = File.ReadAllText(Path.Combine(directory, "job14_info_" + Today + ".log"));
+            Assert.DoesNotContain("LoggersWriteDatedFilesByLevel", info.Substring(info.LastIndexOf("-----")));
 
             Assert.Same(Logger.DefaultLogger, Logger.CreateLogger(" ", directory));
             Logger.Debug("by default");
