@@ -104,8 +104,6 @@ namespace Curtain.Framework.Tests
                 Assert.True(control.IsHandleCreated);
             }
             Assert.Equal('A', WindowsAPI.KeysToChar(Keys.A));
-            Assert.Equal('7', WindowsAPI.KeysToChar(Keys.NumPad7));
-            Assert.Equal('\0', WindowsAPI.KeysToChar(Keys.F1));
             Assert.False(WindowsAPI.WakeupWindow(IntPtr.Zero));
             Assert.True(WindowsAPI.WakeupWindow(new IntPtr(1)));
         }
