@@ -90,23 +90,24 @@ namespace Curtain.Framework.Async
         {
             try
             {
-                // Removed first so a new Invoke with the same key can start straight away.
+                // Cancel is set under the lock that CallBack takes, so only one of the two calls
+                // EndInvoke and removes the entry; a callback that has already started, or an
+                // earlier cancel, is left to finish.
+                lock (this)
+                {
+                    if (this._ending || this.Cancel)
+                    {
+                        return true;
+                    }
+                    this.Cancel = true;
+                }
+                // Removed before the wait so a new Invoke with the same key can start straight away.
                 if (this.FactoryCode != null)
                 {
                     lock (AsyncFactory.AsyncList)
                     {
                         AsyncFactory.AsyncList.Remove(this.FactoryCode);
                     }
-                }
-                // Cancel is set under the lock that CallBack takes, so only one of the two calls
-                // EndInvoke; a callback that has already started is left to finish.
-                lock (this)
-                {
-                    if (this._ending)
-                    {
-                        return true;
-                    }
-                    this.Cancel = true;
                 }
                 // EndInvoke blocks until the method returns and throws any exception it raised;
                 // the flags are still set.
@@ -123,22 +124,23 @@ namespace Curtain.Framework.Async
         {
             try
             {
-                if (this.FactoryCode != null)
-                {
-                    lock (AsyncFactory.AsyncList)
-                    {
-                        AsyncFactory.AsyncList.Remove(this.FactoryCode);
-                    }
-                }
                 lock (this)
                 {
-                    // After a cancel the result is not read and the callback is not run.
+                    // After a cancel the result is not read and the callback is not run; the
+                    // cancel has removed the entry, which may already belong to a new call.
                     if (this.Cancel || this.Callback == null)
                     {
                         this.IsDoing = false;
                         return;
                     }
                     this._ending = true;
+                }
+                if (this.FactoryCode != null)
+                {
+                    lock (AsyncFactory.AsyncList)
+                    {
+                        AsyncFactory.AsyncList.Remove(this.FactoryCode);
+                    }
                 }
                 var result = (AsyncResult)iar;
                 // The delegate taken from AsyncResult is the Method passed to BeginInvoke.
@@ -147,6 +149,11 @@ namespace Curtain.Framework.Async
                 // The callback runs on the thread-pool thread, not the thread that started the
                 // call.
                 Callback.Invoke(back);
+            }
+            catch (Exception)
+            {
+                // An exception from the method or the callback ends the call here: thrown on the
+                // thread-pool thread, it would end the process.
             }
             finally
             {
