@@ -516,9 +516,9 @@ namespace Curtain.Framework.GDI
                     {
                         eps.Param[0] = ep;
                         // The encoder follows the source image's RawFormat, even when a resized
-                        // copy is the one saved. An image whose format has no encoder gets null
-                        // here.
-                        System.Drawing.Imaging.ImageCodecInfo ici = GetEncoderInfo(image.RawFormat);
+                        // copy is the one saved. An image whose format has no encoder, such as a
+                        // bitmap made in memory, is saved as JPEG.
+                        System.Drawing.Imaging.ImageCodecInfo ici = GetEncoderInfo(image.RawFormat) ?? GetEncoderInfo(ImageFormat.Jpeg);
                         // The stream is positioned at its end after Save. The caller owns it and
                         // must seek to 0 before reading.
                         var ms = new MemoryStream();
@@ -674,8 +674,9 @@ namespace Curtain.Framework.GDI
             ms.Close();
             outMs.Flush();
 
-            // The Bitmap is decoded from outMs. GDI+ needs that stream to stay open for the life
-            // of the bitmap.
+            // The Bitmap is decoded from outMs, from its start. GDI+ needs that stream to stay
+            // open for the life of the bitmap.
+            outMs.Seek(0, SeekOrigin.Begin);
             return new Bitmap(outMs);
         }
         /// <summary>图片切换像素比例放大，适用于像素图绘制

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.Text.RegularExpressions;
 
 namespace Curtain.Framework.Helpers
@@ -76,6 +77,12 @@ namespace Curtain.Framework.Helpers
                 "${b}${z}"
                 );
 
+            // Zero leaves nothing after the replace above, and is written as zero yuan.
+            if (value.Length == 0)
+            {
+                value = "0.";
+            }
+
             if (hasNegative)
             {
                 value = "-" + value;
@@ -102,7 +109,8 @@ namespace Curtain.Framework.Helpers
             }
             using (MemoryStream stream = new MemoryStream())
             {
-                image.Save(stream, image.RawFormat);
+                // A bitmap made in memory has no encoder of its own format, so it is saved as PNG.
+                image.Save(stream, image.RawFormat.Equals(ImageFormat.MemoryBmp) ? ImageFormat.Png : image.RawFormat);
                 return stream.ToArray();
             }
 
@@ -122,8 +130,14 @@ namespace Curtain.Framework.Helpers
             {
                 return null;
             }
+            // The whole stream is read from its start; a read may return fewer bytes than asked.
             byte[] bytes = new byte[stream.Length];
-            stream.Read(bytes, 0, bytes.Length);
+            stream.Seek(0, SeekOrigin.Begin);
+            int offset = 0, count;
+            while ((count = stream.Read(bytes, offset, bytes.Length - offset)) > 0)
+            {
+                offset += count;
+            }
 
             //设置当前流的位置为流的开始
             stream.Seek(0, SeekOrigin.Begin);

@@ -20,6 +20,7 @@ namespace Curtain.Framework.Tests
             Assert.Equal("壹拾萬零贰佰元零柒分整", ConvertHelper.GetAmoutInWords(100200.07));
             Assert.Equal("壹億零壹元整", ConvertHelper.GetAmoutInWords(100000001m));
             Assert.Equal("叁元伍角整", ConvertHelper.GetAmoutInWords(3.5f));
+            Assert.Equal("零元整", ConvertHelper.GetAmoutInWords(0));
         }
 
         [Fact]
@@ -57,6 +58,11 @@ namespace Curtain.Framework.Tests
             {
                 Assert.Equal(new byte[] { 1, 2, 3 }, ConvertHelper.ToBytes(stream));
                 Assert.Equal(0, stream.Position);
+            }
+            using (var written = new MemoryStream())
+            {
+                written.Write(new byte[] { 4, 5 }, 0, 2);
+                Assert.Equal(new byte[] { 4, 5 }, ConvertHelper.ToBytes(written));
             }
         }
 

@@ -136,6 +136,15 @@ namespace Curtain.Framework.Tests
                         Assert.Equal(ImageFormat.Jpeg, back.RawFormat);
                     }
                 }
+                // A bitmap made in memory has no encoder of its own format: it is saved as JPEG.
+                using (Stream fromMemory = ImageHelper.ZipImage(halves, 50))
+                {
+                    fromMemory.Position = 0;
+                    using (Image back = Image.FromStream(fromMemory))
+                    {
+                        Assert.Equal(ImageFormat.Jpeg, back.RawFormat);
+                    }
+                }
             }
         }
 
