@@ -35,6 +35,7 @@ namespace Curtain.Framework.Log
         private static string Spacer = "".PadLeft(25, '-');
 
         private static Dictionary<string, Logger> Loggers = null;
+        private static readonly object LoggersLock = new object();
 
         private static Logger _defaultLogger = new Logger();
 
@@ -81,27 +82,31 @@ namespace Curtain.Framework.Log
             Logger result = null;
 
             // The dictionary is created on first use. An existing name returns the same instance,
-            // so prefix, levels and limits set on it carry over.
-            if (Loggers == null)
+            // so prefix, levels and limits set on it carry over. One lock makes look-up and add
+            // one step for all threads.
+            lock (LoggersLock)
             {
-                Loggers = new Dictionary<string, Logger>();
-                result = new Logger();
-                result._name = logger;
-                result._prefix = logger;
-                Loggers.Add(logger, result);
-            }
-            else
-            {
-                if (Loggers.ContainsKey(logger))
+                if (Loggers == null)
                 {
-                    result = Loggers[logger];
-                }
-                else
-                {
+                    Loggers = new Dictionary<string, Logger>();
                     result = new Logger();
                     result._name = logger;
                     result._prefix = logger;
                     Loggers.Add(logger, result);
+                }
+                else
+                {
+                    if (Loggers.ContainsKey(logger))
+                    {
+                        result = Loggers[logger];
+                    }
+                    else
+                    {
+                        result = new Logger();
+                        result._name = logger;
+                        result._prefix = logger;
+                        Loggers.Add(logger, result);
+                    }
                 }
             }
 
@@ -280,11 +285,11 @@ namespace Curtain.Framework.Log
                     }
                     else if (_fileExistDays > 0)
                     {
-                        string[] files = System.IO.Directory.GetFiles(Path.GetDirectoryName(path));
+                        string[] files = System.IO.Directory.GetFiles(Path.GetDirectoryName(path), "*" + _extension);
                         if (files != null && files.Length > 0)
                         {
-                            // Every file in the directory counts, not only this logger's files,
-                            // and age is taken from the creation time. With 30 days, a file
+                            // Every log file in the directory counts, not only this logger's
+                            // files, and age is taken from the creation time. With 30 days, a file
                             // created before midnight 30 days ago is deleted.
                             DateTime oldDay = time.Date.AddDays(0 - _fileExistDays);
                             foreach (string file in files)
@@ -415,7 +420,7 @@ namespace Curtain.Framework.Log
                 if (value > 0)
                 {
                     _fileMaxSize = value;
-                    _fileMaxSizeB = value * 1024 * 1024;
+                    _fileMaxSizeB = value * 1024L * 1024;
                 }
                 else
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using Curtain.Framework.Log;
 using Xunit;
 
@@ -75,12 +76,15 @@ namespace Curtain.Framework.Tests
             Assert.Single(rotated);
             Assert.Equal(1024 * 1024 + 1, new FileInfo(rotated[0]).Length);
 
-            string old = Path.Combine(directory, "old.txt");
-            string recent = Path.Combine(directory, "recent.txt");
+            string old = Path.Combine(directory, "old.log");
+            string recent = Path.Combine(directory, "recent.log");
+            string other = Path.Combine(directory, "old.txt");
             File.WriteAllText(old, "old");
             File.WriteAllText(recent, "recent");
+            File.WriteAllText(other, "not a log");
             File.SetLastWriteTime(old, DateTime.Now.AddDays(-31));
             File.SetLastWriteTime(recent, DateTime.Now.AddDays(-29));
+            File.SetLastWriteTime(other, DateTime.Now.AddDays(-31));
             logger.FileExistDays = 0;
             logger.OutputWarn("kept all");
             Assert.True(File.Exists(old));
@@ -88,6 +92,18 @@ namespace Curtain.Framework.Tests
             logger.OutputDebug("removes old");
             Assert.False(File.Exists(old));
             Assert.True(File.Exists(recent));
+            Assert.True(File.Exists(other));
+        }
+
+        [Fact]
+        public void NamedLoggersMadeAtOnceAreKept()
+        {
+            var made = new Logger[100000];
+            Parallel.For(0, made.Length, i => made[i] = Logger.CreateLogger("parallel" + i));
+            for (int i = 0; i < made.Length; i++)
+            {
+                Assert.Same(made[i], Logger.CreateLogger("parallel" + i));
+            }
         }
 
         [Fact]
