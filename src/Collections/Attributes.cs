@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Curtain.Framework.Collections
 {
@@ -8,6 +9,23 @@ namespace Curtain.Framework.Collections
     [Serializable]
     public class Attributes : KeyValues<string, object>
     {
+        /// <summary>
+        /// Initializes an empty set of attributes.
+        /// </summary>
+        public Attributes()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a set of attributes from serialized data.
+        /// </summary>
+        /// <param name="info">The serialized data.</param>
+        /// <param name="context">The source of the data.</param>
+        protected Attributes(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         /// <summary>
         /// Gets a value with a specified attribute key.
         /// </summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Text;
 
 namespace Curtain.Framework.Collections
@@ -12,6 +13,27 @@ namespace Curtain.Framework.Collections
     [Serializable]
     public class KeyValues<TKey, TValue> : Dictionary<TKey, TValue>
     {
+        #region Constructors
+
+        /// <summary>
+        /// Initializes an empty collection.
+        /// </summary>
+        public KeyValues()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a collection from serialized data.
+        /// </summary>
+        /// <param name="info">The serialized data.</param>
+        /// <param name="context">The source of the data.</param>
+        protected KeyValues(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+
+        #endregion
+
         #region Properties
 
         /// <summary>
@@ -148,7 +170,8 @@ namespace Curtain.Framework.Collections
                     sb.Append(",");
                 }
                 KeyValuePair<TKey, TValue> pair = (KeyValuePair<TKey, TValue>)myEnumerator.Current;
-                sb.Append("{" + pair.Key.ToString() + ":" + pair.Value.ToString() + "}");
+                // A null value is written as nothing.
+                sb.Append("{" + pair.Key + ":" + pair.Value + "}");
             }
             sb.Append("]}");
             return sb.ToString();

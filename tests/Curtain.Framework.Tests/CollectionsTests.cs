@@ -23,6 +23,8 @@ namespace Curtain.Framework.Tests
             Assert.Null(text);
             Assert.False(attributes.TryGetValue("missing", out text));
             Assert.False(attributes.ContainsKey(null));
+            attributes["none"] = null;
+            Assert.Equal("{[{count:6},{name:curtain},{none:}]}", attributes.ToString());
         }
 
         [Fact]
