@@ -107,7 +107,7 @@ namespace Curtain.Framework.Cryptography
         /// <returns>The encrypted cryptogram.</returns>
         public static string Encrypt(string value, string publicKey, AsymmetricCryptogramType type)
         {
-            return ConvertHelper.ToBase64(Encrypt(ConvertHelper.ToBytes(value), publicKey, _defaultCryptogramType));
+            return ConvertHelper.ToBase64(Encrypt(ConvertHelper.ToBytes(value), publicKey, type));
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace Curtain.Framework.Cryptography
         /// <returns>The decrypted cryptogram.</returns>
         public static string Decrypt(string value, string privateKey, AsymmetricCryptogramType type)
         {
-            return ConvertHelper.ToString(Decrypt(ConvertHelper.ToBytesFromBase64(value), privateKey, _defaultCryptogramType));
+            return ConvertHelper.ToString(Decrypt(ConvertHelper.ToBytesFromBase64(value), privateKey, type));
         }
 
         /// <summary>

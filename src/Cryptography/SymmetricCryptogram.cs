@@ -92,6 +92,12 @@ namespace Curtain.Framework.Cryptography
             {
                 cryptogram = GetAlgorithm(type);
                 byte[] K = ReSizeBytes(key, cryptogram.KeySize);
+                // A TripleDES key of eight bytes or fewer leaves two equal zero parts, which
+                // TripleDES refuses as weak; such a key is taken through SHA256 instead.
+                if (cryptogram is TripleDES && TripleDES.IsWeakKey(K))
+                {
+                    K = ReSizeBytes(HashCryptogram.Encrypt(key, HashCryptogramType.SHA256), cryptogram.KeySize);
+                }
                 byte[] V = ReSizeBytes(iv, cryptogram.BlockSize);
 
                 byte[] result = null;
@@ -237,6 +243,12 @@ namespace Curtain.Framework.Cryptography
             {
                 cryptogram = GetAlgorithm(type);
                 byte[] K = ReSizeBytes(key, cryptogram.KeySize);
+                // A TripleDES key of eight bytes or fewer leaves two equal zero parts, which
+                // TripleDES refuses as weak; such a key is taken through SHA256 instead.
+                if (cryptogram is TripleDES && TripleDES.IsWeakKey(K))
+                {
+                    K = ReSizeBytes(HashCryptogram.Encrypt(key, HashCryptogramType.SHA256), cryptogram.KeySize);
+                }
                 byte[] V = ReSizeBytes(iv, cryptogram.BlockSize);
 
                 byte[] result = null;

@@ -28,8 +28,7 @@ namespace Curtain.Framework.Tests
 
         [Theory]
         [InlineData(SymmetricCryptogramType.DES, "k")]
-        // Mono refuses a TripleDES key whose third part is all zeros, so its short key has 18 bytes.
-        [InlineData(SymmetricCryptogramType.TripleDES, "0123456789abcdefgh")]
+        [InlineData(SymmetricCryptogramType.TripleDES, "k")]
         [InlineData(SymmetricCryptogramType.Aes, "k")]
         [InlineData(SymmetricCryptogramType.Rijndael, "k")]
         public void SymmetricRoundTripsWithShortAndLongKeys(SymmetricCryptogramType type, string shortKey)
