@@ -177,8 +177,9 @@ namespace Curtain.Framework.Windows
                                         }
                                         else if (ips.Length > 1)
                                         {
-                                            nc.IP4 = ips[0].ToString();
-                                            nc.IP6 = ips[1].ToString();
+                                            // IPv6 addresses are the ones with colons.
+                                            nc.IP4 = Array.Find(ips, ip => !ip.Contains(":"));
+                                            nc.IP6 = Array.Find(ips, ip => ip.Contains(":"));
                                         }
                                     }
                                     ncList.Add(nc);

@@ -105,8 +105,7 @@ namespace Curtain.Framework.Windows
             {
                 Win32.ShowWindowAsync(hWnd, 9);
             }
-            Win32.SetForegroundWindow(hWnd);
-            return true;
+            return Win32.SetForegroundWindow(hWnd);
         }
 
         /// <summary>
@@ -211,7 +210,8 @@ namespace Curtain.Framework.Windows
         /// <returns></returns>
         public static Char KeysToChar(Keys key)
         {
-            return Convert.ToChar(Win32.MapVirtualKey((uint)key, 2u));
+            // A dead key comes back with its top bit set; the character is in the low bits.
+            return Convert.ToChar(Win32.MapVirtualKey((uint)key, 2u) & 0x7FFFFFFFu);
         }
     }
 }
