@@ -223,10 +223,8 @@ namespace Curtain.Framework.Barcode.OneD
                     //创建真实图像
                     using (Graphics g = Graphics.FromImage(bmpContact))
                     {
-                        if (data.CodeMargin.All != 0)
-                        {
-                            g.Clear(options.BackColor);
-                        }
+                        // The margin, leftover columns and the caption's area are background.
+                        g.Clear(options.BackColor);
                         int wMax = data.CodeWidth - data.CodeMargin.Horizontal;
                         // Centres the bars across the free width and puts them at the top margin.
                         Rectangle codeRect = new Rectangle((wMax - bitmap.Width) / 2 + data.CodeMargin.Left, data.CodeMargin.Top, bitmap.Width, bitmap.Height);
@@ -237,13 +235,17 @@ namespace Curtain.Framework.Barcode.OneD
                             // The caption takes the free width under the bars, at TextMargin below
                             // them, centred both ways.
                             Rectangle textRect = new Rectangle(data.CodeMargin.Left, codeRect.Bottom + options.TextMargin, wMax, options.TextFont.Height);
-                            SolidBrush fb = new SolidBrush(options.ForeColor);
-                            StringFormat sf = new StringFormat();
-                            sf.Alignment = StringAlignment.Center;
-                            sf.LineAlignment = StringAlignment.Center;
-                            g.DrawString(data.Text, options.TextFont, fb, textRect, sf);
+                            using (SolidBrush fb = new SolidBrush(options.ForeColor))
+                            using (StringFormat sf = new StringFormat())
+                            {
+                                sf.Alignment = StringAlignment.Center;
+                                sf.LineAlignment = StringAlignment.Center;
+                                g.DrawString(data.Text, options.TextFont, fb, textRect, sf);
+                            }
                         }
                     }
+                    // The bars are copied, so their own bitmap is let go.
+                    bitmap.Dispose();
                     return bmpContact;
                 }
                 catch
@@ -336,10 +338,8 @@ namespace Curtain.Framework.Barcode.OneD
                     //创建真实图像
                     using (Graphics g = Graphics.FromImage(bmpContact))
                     {
-                        if (data.CodeMargin.All != 0)
-                        {
-                            g.Clear(options.BackColor);
-                        }
+                        // The margin, leftover columns and the caption's area are background.
+                        g.Clear(options.BackColor);
                         int wMax = data.CodeWidth - data.CodeMargin.Horizontal;
                         Rectangle codeRect = new Rectangle((wMax - bitmap.Width) / 2 + data.CodeMargin.Left, data.CodeMargin.Top, bitmap.Width, bitmap.Height);
                         g.PageUnit = GraphicsUnit.Pixel;
@@ -347,13 +347,17 @@ namespace Curtain.Framework.Barcode.OneD
                         if (options.ShowText)
                         {
                             Rectangle textRect = new Rectangle(data.CodeMargin.Left, codeRect.Bottom + options.TextMargin, wMax, options.TextFont.Height);
-                            SolidBrush fb = new SolidBrush(options.ForeColor);
-                            StringFormat sf = new StringFormat();
-                            sf.Alignment = StringAlignment.Center;
-                            sf.LineAlignment = StringAlignment.Center;
-                            g.DrawString(data.Text, options.TextFont, fb, textRect, sf);
+                            using (SolidBrush fb = new SolidBrush(options.ForeColor))
+                            using (StringFormat sf = new StringFormat())
+                            {
+                                sf.Alignment = StringAlignment.Center;
+                                sf.LineAlignment = StringAlignment.Center;
+                                g.DrawString(data.Text, options.TextFont, fb, textRect, sf);
+                            }
                         }
                     }
+                    // The bars are copied, so their own bitmap is let go.
+                    bitmap.Dispose();
                     return bmpContact;
                 }
                 catch

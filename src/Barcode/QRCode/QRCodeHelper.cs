@@ -276,7 +276,10 @@ namespace Curtain.Framework.Barcode.QRCode
                             rect.Y = (bitmap.Height - options.LogoSize.Height) / 2;
                             if (options.LogoBackColor != null && options.LogoBackColor.Value != Color.Transparent)
                             {
-                                g.FillRectangle(new SolidBrush(options.LogoBackColor.Value), rect);
+                                using (SolidBrush brush = new SolidBrush(options.LogoBackColor.Value))
+                                {
+                                    g.FillRectangle(brush, rect);
+                                }
                             }
                             if (options.Logo.Size.Width > options.LogoSize.Width || options.Logo.Size.Height > options.LogoSize.Height)
                             {
@@ -311,12 +314,8 @@ namespace Curtain.Framework.Barcode.QRCode
                 {
                     g.PageUnit = GraphicsUnit.Pixel;
 
-                    // With no margin the background is not cleared and the code rectangle covers
-                    // the whole image, apart from any leftover from centring.
-                    if (data.QRMargin.All != 0)
-                    {
-                        g.Clear(options.BackColor);
-                    }
+                    // The margin and any leftover from centring are background.
+                    g.Clear(options.BackColor);
                     //让QR图像居中
                     Rectangle codeRect = Rectangle.Empty;
                     int wMax = data.QRWidth - data.QRMargin.Horizontal;
@@ -363,7 +362,10 @@ namespace Curtain.Framework.Barcode.QRCode
                         rect.Y = (data.QRHeight - options.LogoSize.Height) / 2;
                         if (options.LogoBackColor != null && options.LogoBackColor.Value != Color.Transparent)
                         {
-                            g.FillRectangle(new SolidBrush(options.LogoBackColor.Value), rect);
+                            using (SolidBrush brush = new SolidBrush(options.LogoBackColor.Value))
+                            {
+                                g.FillRectangle(brush, rect);
+                            }
                         }
                         if (options.Logo.Size.Width > options.LogoSize.Width || options.Logo.Size.Height > options.LogoSize.Height)
                         {
@@ -375,12 +377,14 @@ namespace Curtain.Framework.Barcode.QRCode
                         }
                     }
                 }
+                // The code is copied, so its own bitmap is let go.
+                bitmap.Dispose();
                 return bmpContect;
             }
             catch
             {
-                // The code bitmap is disposed only on failure; on success it is returned or left
-                // for the GC once copied.
+                // On failure the code bitmap is disposed here; on success it is returned, or
+                // disposed once copied.
                 bitmap.Dispose();
                 throw;
             }
