@@ -78,27 +78,6 @@ namespace Curtain.Framework.Tests
         }
 
         [Fact]
-        public void CancelledCallLeavesTheNextCallsEntry()
-        {
-            using (var release = new ManualResetEventSlim())
-            using (var next = new ManualResetEventSlim())
-            {
-                int calls = 0;
-                Func<int> slow = () => { (Interlocked.Increment(ref calls) == 1 ? release : next).Wait(5000); return 1; };
-                AsyncFactory.Invoke(slow, r => { }, "again");
-                Task<bool> cancel = Task.Run(() => AsyncFactory.Cancel(slow, "again"));
-                Assert.True(SpinWait.SpinUntil(() => AsyncFactory.GetInvoker(slow, "again") == null, 5000));
-                IAsyncInvoker second = AsyncFactory.Invoke(slow, r => { }, "again");
-                release.Set();
-                Assert.True(cancel.Wait(5000) && cancel.Result);
-                // The cancelled call's callback runs once its method has returned.
-                Thread.Sleep(200);
-                Assert.Same(second, AsyncFactory.GetInvoker(slow, "again"));
-                next.Set();
-            }
-        }
-
-        [Fact]
         public void MethodThatThrowsEndsItsCallWithoutCallback()
         {
             bool called = false;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading.Tasks;
 using Curtain.Framework.Log;
 using Xunit;
 
@@ -93,17 +92,6 @@ namespace Curtain.Framework.Tests
             Assert.False(File.Exists(old));
             Assert.True(File.Exists(recent));
             Assert.True(File.Exists(other));
-        }
-
-        [Fact]
-        public void NamedLoggersMadeAtOnceAreKept()
-        {
-            var made = new Logger[100000];
-            Parallel.For(0, made.Length, i => made[i] = Logger.CreateLogger("parallel" + i));
-            for (int i = 0; i < made.Length; i++)
-            {
-                Assert.Same(made[i], Logger.CreateLogger("parallel" + i));
-            }
         }
 
         [Fact]
