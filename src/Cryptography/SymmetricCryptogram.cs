@@ -91,13 +91,7 @@ namespace Curtain.Framework.Cryptography
             try
             {
                 cryptogram = GetAlgorithm(type);
-                byte[] K = ReSizeBytes(key, cryptogram.KeySize);
-                // A TripleDES key of eight bytes or fewer leaves two equal zero parts, which
-                // TripleDES refuses as weak; such a key is taken through SHA256 instead.
-                if (cryptogram is TripleDES && TripleDES.IsWeakKey(K))
-                {
-                    K = ReSizeBytes(HashCryptogram.Encrypt(key, HashCryptogramType.SHA256), cryptogram.KeySize);
-                }
+                byte[] K = ReSizeKey(key, cryptogram);
                 byte[] V = ReSizeBytes(iv, cryptogram.BlockSize);
 
                 byte[] result = null;
@@ -157,6 +151,24 @@ namespace Curtain.Framework.Cryptography
         private static byte[] ReSizeBytes(byte[] value, int size)
         {
             return ReLengthBytes(value, size / 8);
+        }
+
+        /// <summary>
+        /// Resizes a key to the algorithm's key size.
+        /// </summary>
+        /// <param name="key">The key.</param>
+        /// <param name="cryptogram">The algorithm.</param>
+        /// <returns>Sized key.</returns>
+        private static byte[] ReSizeKey(byte[] key, SymmetricAlgorithm cryptogram)
+        {
+            byte[] sized = ReSizeBytes(key, cryptogram.KeySize);
+            // A TripleDES key of eight bytes or fewer leaves two equal zero parts, which TripleDES
+            // refuses as weak; such a key is taken through SHA256 instead.
+            if (cryptogram is TripleDES && TripleDES.IsWeakKey(sized))
+            {
+                return ReSizeBytes(HashCryptogram.Encrypt(key, HashCryptogramType.SHA256), cryptogram.KeySize);
+            }
+            return sized;
         }
 
         /// <summary>
@@ -242,13 +254,7 @@ namespace Curtain.Framework.Cryptography
             try
             {
                 cryptogram = GetAlgorithm(type);
-                byte[] K = ReSizeBytes(key, cryptogram.KeySize);
-                // A TripleDES key of eight bytes or fewer leaves two equal zero parts, which
-                // TripleDES refuses as weak; such a key is taken through SHA256 instead.
-                if (cryptogram is TripleDES && TripleDES.IsWeakKey(K))
-                {
-                    K = ReSizeBytes(HashCryptogram.Encrypt(key, HashCryptogramType.SHA256), cryptogram.KeySize);
-                }
+                byte[] K = ReSizeKey(key, cryptogram);
                 byte[] V = ReSizeBytes(iv, cryptogram.BlockSize);
 
                 byte[] result = null;
