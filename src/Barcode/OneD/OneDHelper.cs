@@ -97,15 +97,15 @@ namespace Curtain.Framework.Barcode.OneD
             }
             else
             {
-                int range = width - margin.Horizontal;
-                int matrix = height - margin.Vertical;
+                int freeWidth = width - margin.Horizontal;
+                int freeHeight = height - margin.Vertical;
                 // At least one pixel of height must remain once the vertical margins are taken
                 // off.
-                if (matrix < 1)
+                if (freeHeight < 1)
                 {
                     throw new ArgumentOutOfRangeException("barcode height", height, margin.ToString());
                 }
-                else if (range < data.Lenght)
+                else if (freeWidth < data.Lenght)
                 {
                     throw new ArgumentOutOfRangeException("barcode width", width, string.Format("data width is {0} {1}", data.Lenght, margin.ToString()));
                 }
@@ -113,7 +113,7 @@ namespace Curtain.Framework.Barcode.OneD
                 {
                     // Integer division, so 300 free pixels and 90 modules give 3 pixels per module
                     // and a 270-pixel-wide code.
-                    int pixelsPerDot = range / data.Lenght;
+                    int pixelsPerDot = freeWidth / data.Lenght;
                     OneDData newData = new OneDData(data.Lenght * pixelsPerDot);
                     newData.Text = data.Text;
                     // The code width is set before the margin, so with AutoSize on the margin is
@@ -207,21 +207,21 @@ namespace Curtain.Framework.Barcode.OneD
                     {
                         return bitmap;
                     }
-                    Bitmap bmpContact = null;
+                    Bitmap composite = null;
                     if (options.DrawGraphics != null)
                     {
-                        bmpContact = new Bitmap(data.CodeWidth, data.CodeHeight, options.DrawGraphics);
+                        composite = new Bitmap(data.CodeWidth, data.CodeHeight, options.DrawGraphics);
                     }
                     else
                     {
-                        bmpContact = new Bitmap(data.CodeWidth, data.CodeHeight);
+                        composite = new Bitmap(data.CodeWidth, data.CodeHeight);
                     }
                     if (options.DpiX.HasValue && options.DpiY.HasValue)
                     {
-                        bmpContact.SetResolution(options.DpiX.Value, options.DpiY.Value);
+                        composite.SetResolution(options.DpiX.Value, options.DpiY.Value);
                     }
                     //创建真实图像
-                    using (Graphics g = Graphics.FromImage(bmpContact))
+                    using (Graphics g = Graphics.FromImage(composite))
                     {
                         // The margin, leftover columns and the caption's area are background.
                         g.Clear(options.BackColor);
@@ -246,7 +246,7 @@ namespace Curtain.Framework.Barcode.OneD
                     }
                     // The bars are copied, so their own bitmap is let go.
                     bitmap.Dispose();
-                    return bmpContact;
+                    return composite;
                 }
                 catch
                 {
@@ -322,21 +322,21 @@ namespace Curtain.Framework.Barcode.OneD
                     {
                         return bitmap;
                     }
-                    Bitmap bmpContact = null;
+                    Bitmap composite = null;
                     if (options.DrawGraphics != null)
                     {
-                        bmpContact = new Bitmap(data.CodeWidth, data.CodeHeight, options.DrawGraphics);
+                        composite = new Bitmap(data.CodeWidth, data.CodeHeight, options.DrawGraphics);
                     }
                     else
                     {
-                        bmpContact = new Bitmap(data.CodeWidth, data.CodeHeight);
+                        composite = new Bitmap(data.CodeWidth, data.CodeHeight);
                     }
                     if (options.DpiX.HasValue && options.DpiY.HasValue)
                     {
-                        bmpContact.SetResolution(options.DpiX.Value, options.DpiY.Value);
+                        composite.SetResolution(options.DpiX.Value, options.DpiY.Value);
                     }
                     //创建真实图像
-                    using (Graphics g = Graphics.FromImage(bmpContact))
+                    using (Graphics g = Graphics.FromImage(composite))
                     {
                         // The margin, leftover columns and the caption's area are background.
                         g.Clear(options.BackColor);
@@ -358,7 +358,7 @@ namespace Curtain.Framework.Barcode.OneD
                     }
                     // The bars are copied, so their own bitmap is let go.
                     bitmap.Dispose();
-                    return bmpContact;
+                    return composite;
                 }
                 catch
                 {

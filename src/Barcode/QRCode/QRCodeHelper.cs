@@ -102,7 +102,7 @@ namespace Curtain.Framework.Barcode.QRCode
                     {
                         // The matrix is square, so Width is used both for the QRCodeData size and
                         // as the bound of both loops.
-                        data[x, y] = m[x, y] == 1 ? true : false;
+                        data[x, y] = m[x, y] == 1;
                     }
                 }
                 return data;
@@ -148,18 +148,18 @@ namespace Curtain.Framework.Barcode.QRCode
             {
                 // Space left once margins are subtracted; the code is scaled to fit the smaller of
                 // the two sides.
-                int range = width - margin.Horizontal;
-                int matrix = height - margin.Vertical;
+                int freeWidth = width - margin.Horizontal;
+                int freeHeight = height - margin.Vertical;
                 // True when the free area is wider than it is tall, so height is the limiting side
                 // and is named in the exception.
-                bool isTallerThanWide = range > matrix;
+                bool isWiderThanTall = freeWidth > freeHeight;
 
-                int smallerSide = isTallerThanWide ? matrix : range;
+                int smallerSide = isWiderThanTall ? freeHeight : freeWidth;
                 // Every module needs at least one pixel, so a free side smaller than the module
                 // count cannot hold the code.
                 if (smallerSide < data.Size)
                 {
-                    throw new ArgumentOutOfRangeException(isTallerThanWide ? "barcode height" : "barcode width", (isTallerThanWide ? height : width), margin.ToString());
+                    throw new ArgumentOutOfRangeException(isWiderThanTall ? "barcode height" : "barcode width", (isWiderThanTall ? height : width), margin.ToString());
                 }
                 // Integer division drops the remainder, so with 200 free pixels and 57 modules
                 // each module gets 3 pixels and the code is 171 pixels across.
@@ -295,22 +295,21 @@ namespace Curtain.Framework.Barcode.QRCode
                 }
 
                 // From here the code is copied onto a new image of the requested outer size.
-                var codeImage = bitmap;
-                Bitmap bmpContect = null;
+                Bitmap composite = null;
                 if (options.DrawGraphics != null)
                 {
-                    bmpContect = new Bitmap(data.QRWidth, data.QRHeight, options.DrawGraphics);
+                    composite = new Bitmap(data.QRWidth, data.QRHeight, options.DrawGraphics);
                 }
                 else
                 {
-                    bmpContect = new Bitmap(data.QRWidth, data.QRHeight);
+                    composite = new Bitmap(data.QRWidth, data.QRHeight);
                 }
                 if (options.DpiX.HasValue && options.DpiY.HasValue)
                 {
-                    bmpContect.SetResolution(options.DpiX.Value, options.DpiY.Value);
+                    composite.SetResolution(options.DpiX.Value, options.DpiY.Value);
                 }
                 //创建真实图像
-                using (Graphics g = Graphics.FromImage(bmpContect))
+                using (Graphics g = Graphics.FromImage(composite))
                 {
                     g.PageUnit = GraphicsUnit.Pixel;
 
@@ -320,11 +319,11 @@ namespace Curtain.Framework.Barcode.QRCode
                     Rectangle codeRect = Rectangle.Empty;
                     int wMax = data.QRWidth - data.QRMargin.Horizontal;
                     int hMax = data.QRHeight - data.QRMargin.Vertical;
-                    bool isTallerThanWide = wMax > hMax;
+                    bool isWiderThanTall = wMax > hMax;
                     // The code is drawn in a square of the smaller free side, centred along the
                     // longer one.
                     int smallerSide = wMax > hMax ? hMax : wMax;
-                    if (isTallerThanWide)
+                    if (isWiderThanTall)
                     {
                         // With 300 by 200 free pixels the square is 200 across and starts 50
                         // pixels right of the left margin.
@@ -379,7 +378,7 @@ namespace Curtain.Framework.Barcode.QRCode
                 }
                 // The code is copied, so its own bitmap is let go.
                 bitmap.Dispose();
-                return bmpContect;
+                return composite;
             }
             catch
             {
