@@ -26,7 +26,7 @@ namespace Curtain.Framework.Helpers
         /// <returns></returns>
         public static T CreateInstance<T>(params object[] args)
         {
-            return (T)Activator.CreateInstance(typeof(T), BindingFlags.Instance | BindingFlags.Public | BindingFlags.CreateInstance, null, args, null, null);
+            return (T)Activator.CreateInstance(typeof(T), I_BINDINGFLAGS, null, args, null, null);
         }
 
     }
