@@ -115,13 +115,13 @@ namespace Curtain.Framework.Cryptography
         /// Resizes bytes.
         /// </summary>
         /// <param name="value">The value.</param>
-        /// <param name="legth">The length.</param>
+        /// <param name="length">The length.</param>
         /// <returns>Sized bytes.</returns>
-        private static byte[] ReLengthBytes(byte[] value, int legth)
+        private static byte[] ReLengthBytes(byte[] value, int length)
         {
-            byte[] bytes = new byte[legth];
+            byte[] bytes = new byte[length];
 
-            if (value.Length <= legth)
+            if (value.Length <= length)
             {
                 for (int i = 0; i < value.Length; i++)
                 {

@@ -21,7 +21,7 @@ namespace Curtain.Framework.Log
         /// The directory of default log file.
         /// </summary>
         public static readonly string DefaultLogDirectory = AppDomain.CurrentDomain.BaseDirectory + @"Log\";
-        private static string DefaultLogEextension = ".log";
+        private static string DefaultLogExtension = ".log";
 
         /// <summary>
         /// Codes and CodeNames are indexed by the level number used in Output: 0 error, 1 warn, 2
@@ -50,7 +50,7 @@ namespace Curtain.Framework.Log
         /// </summary>
         private long _fileMaxSizeB = 10 * 1024 * 1024;
         private string _directory = DefaultLogDirectory;
-        private string _extension = DefaultLogEextension;
+        private string _extension = DefaultLogExtension;
 
         private Logger()
         {

@@ -9,7 +9,7 @@ namespace Curtain.Framework.Windows
     public static class ApplicationInformation
     {
         /// <summary>
-        /// 获取启动路径（使用此方法获得的应用程序启动路径在测试的时候会是被测试应用程序的位置，获得当前运行时目录推荐使用SturtupDirectory）
+        /// 获取启动路径（使用此方法获得的应用程序启动路径在测试的时候会是被测试应用程序的位置，获得当前运行时目录推荐使用StartupDirectory）
         /// </summary>
         public static String StartupPath{
             get{
