@@ -254,8 +254,8 @@ namespace Curtain.Framework.Serialization
             {
                 return;
             }
-            XmlSerializer bf = new XmlSerializer(value.GetType());
-            bf.Serialize(stream, value);
+            XmlSerializer ser = new XmlSerializer(value.GetType());
+            ser.Serialize(stream, value);
         }
 
         /// <summary>
@@ -301,8 +301,8 @@ namespace Curtain.Framework.Serialization
                 return default(T);
             }
 
-            XmlSerializer bf = new XmlSerializer(typeof(T));
-            return (T)bf.Deserialize(stream);
+            XmlSerializer ser = new XmlSerializer(typeof(T));
+            return (T)ser.Deserialize(stream);
         }
         #endregion
 
@@ -446,8 +446,8 @@ namespace Curtain.Framework.Serialization
             {
                 return;
             }
-            SoapFormatter bf = new SoapFormatter();
-            bf.Serialize(stream, value);
+            SoapFormatter sf = new SoapFormatter();
+            sf.Serialize(stream, value);
         }
 
         /// <summary>
@@ -493,8 +493,8 @@ namespace Curtain.Framework.Serialization
                 return default(T);
             }
 
-            SoapFormatter bf = new SoapFormatter();
-            return (T)bf.Deserialize(stream);
+            SoapFormatter sf = new SoapFormatter();
+            return (T)sf.Deserialize(stream);
         }
         #endregion
 
@@ -572,38 +572,32 @@ namespace Curtain.Framework.Serialization
             {
                 //默认数据契约方式
                 case SerializationType.DataContract:
-                    DataContractSerializer ser1 = new DataContractSerializer(value.GetType());
-                    ser1.WriteObject(stream, value);
+                    new DataContractSerializer(value.GetType()).WriteObject(stream, value);
                     break;
 
                 //Json序列化方式
                 case SerializationType.DataContractJson:
-                    DataContractJsonSerializer ser = new DataContractJsonSerializer(value.GetType());
-                    ser.WriteObject(stream, value);
+                    new DataContractJsonSerializer(value.GetType()).WriteObject(stream, value);
                     break;
 
                 //Xml序列化
                 case SerializationType.Xml:
-                    XmlSerializer bf2 = new XmlSerializer(value.GetType());
-                    bf2.Serialize(stream, value);
+                    new XmlSerializer(value.GetType()).Serialize(stream, value);
                     break;
 
                 //通过BinaryFormatter的方式
                 case SerializationType.BinaryFormatter:
-                    BinaryFormatter bf3 = new BinaryFormatter();
-                    bf3.Serialize(stream, value);
+                    new BinaryFormatter().Serialize(stream, value);
                     break;
 
                 //Soap格式方式
                 case SerializationType.SoapFormatter:
-                    SoapFormatter bf1 = new SoapFormatter();
-                    bf1.Serialize(stream, value);
+                    new SoapFormatter().Serialize(stream, value);
                     break;
 
                 //默认
                 default:
-                    BinaryFormatter bf = new BinaryFormatter();
-                    bf.Serialize(stream, value);
+                    new BinaryFormatter().Serialize(stream, value);
                     break;
             }
         }
@@ -659,33 +653,27 @@ namespace Curtain.Framework.Serialization
             {
                 //默认数据契约方式
                 case SerializationType.DataContract:
-                    DataContractSerializer ser1 = new DataContractSerializer(typeof(T));
-                    return (T)ser1.ReadObject(stream);
+                    return (T)new DataContractSerializer(typeof(T)).ReadObject(stream);
 
                 //Json序列化方式
                 case SerializationType.DataContractJson:
-                    DataContractJsonSerializer ser = new DataContractJsonSerializer(typeof(T));
-                    return (T)ser.ReadObject(stream);
+                    return (T)new DataContractJsonSerializer(typeof(T)).ReadObject(stream);
 
                 //Xml序列化
                 case SerializationType.Xml:
-                    XmlSerializer bf2 = new XmlSerializer(typeof(T));
-                    return (T)bf2.Deserialize(stream);
+                    return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
 
                 //通过BinaryFormatter的方式
                 case SerializationType.BinaryFormatter:
-                    BinaryFormatter bf3 = new BinaryFormatter();
-                    return (T)bf3.Deserialize(stream);
+                    return (T)new BinaryFormatter().Deserialize(stream);
 
                 //Soap格式方式
                 case SerializationType.SoapFormatter:
-                    SoapFormatter bf1 = new SoapFormatter();
-                    return (T)bf1.Deserialize(stream);
+                    return (T)new SoapFormatter().Deserialize(stream);
 
                 //默认
                 default:
-                    BinaryFormatter bf = new BinaryFormatter();
-                    return (T)bf.Deserialize(stream);
+                    return (T)new BinaryFormatter().Deserialize(stream);
             }
         }
         #endregion
