@@ -145,11 +145,11 @@ namespace Curtain.Framework.GDI
         /// When the tile is larger than the span, half the difference is returned, for example (80
         /// - 100) / 2 = -10.
         /// </summary>
-        private static int GetCenter(int size1, int size2)
+        private static int GetCenter(int tile, int span)
         {
-            int result = size2 - size1;
+            int result = span - tile;
             if (result > 0)
-                return result / 2 % size1 - size1;
+                return result / 2 % tile - tile;
             else if (result < 0)
                 return result / 2;
             else
@@ -210,8 +210,8 @@ namespace Curtain.Framework.GDI
         /// </summary>
         private static void ZoomWidth(Image image, Graphics graphics, Rectangle rectangle)
         {
-            decimal ratio = (decimal)rectangle.Width / (decimal)image.Width;
-            int height = (int)((decimal)image.Height * ratio);
+            decimal ratio = (decimal)rectangle.Width / image.Width;
+            int height = (int)(image.Height * ratio);
             Rectangle inRect = new Rectangle(0, 0, rectangle.Width, height);
             SetGraphicsHighQuality(graphics);
 
@@ -219,7 +219,7 @@ namespace Curtain.Framework.GDI
             {
                 inRect.Width = image.Width;
                 // This is the number of source rows that fit the rectangle height at this ratio.
-                inRect.Height = (int)((decimal)rectangle.Height / ratio);
+                inRect.Height = (int)(rectangle.Height / ratio);
                 inRect.Y = (image.Height - inRect.Height) / 2;
                 graphics.DrawImage(image, rectangle, inRect, GraphicsUnit.Pixel);
             }
@@ -236,15 +236,15 @@ namespace Curtain.Framework.GDI
         /// </summary>
         private static void ZoomHeight(Image image, Graphics graphics, Rectangle rectangle)
         {
-            decimal ratio = (decimal)rectangle.Height / (decimal)image.Height;
-            int width = (int)((decimal)image.Width * ratio);
+            decimal ratio = (decimal)rectangle.Height / image.Height;
+            int width = (int)(image.Width * ratio);
             Rectangle inRect = new Rectangle(0, 0, width, rectangle.Height);
             SetGraphicsHighQuality(graphics);
 
             if (width > rectangle.Width)
             {
                 inRect.Height = image.Height;
-                inRect.Width = (int)((decimal)rectangle.Width / ratio);
+                inRect.Width = (int)(rectangle.Width / ratio);
                 inRect.X = (image.Width - inRect.Width) / 2;
                 graphics.DrawImage(image, rectangle, inRect, GraphicsUnit.Pixel);
             }
@@ -312,8 +312,8 @@ namespace Curtain.Framework.GDI
                 default:
                     // Decimal keeps the two ratios exactly comparable, so equal proportions take
                     // the plain stretch branch below.
-                    decimal heightRatio = (decimal)rectangle.Height / (decimal)image.Height;
-                    decimal widthRatio = (decimal)rectangle.Width / (decimal)image.Width;
+                    decimal heightRatio = (decimal)rectangle.Height / image.Height;
+                    decimal widthRatio = (decimal)rectangle.Width / image.Width;
                     if (heightRatio != widthRatio)//比例相同则等比例缩放
                     {
                         // Adaptive fits the tighter side: when width has more room, height is
@@ -435,50 +435,50 @@ namespace Curtain.Framework.GDI
             // Alignment selects which window of the source image is shown, with the source drawn
             // at its own scale. Example: TopRight with a 300 px wide image and a 100 px wide
             // rectangle shows source columns 200..300.
-            Rectangle inRect1 = new Rectangle(0, 0, image.Width, image.Height);
-            Rectangle inRect2 = new Rectangle(0, 0, rectangle.Width, rectangle.Height);
+            Rectangle imageRect = new Rectangle(0, 0, image.Width, image.Height);
+            Rectangle sourceRect = new Rectangle(0, 0, rectangle.Width, rectangle.Height);
             switch (alignment)
             {
                 case ContentAlignment.TopCenter:
-                    inRect2.X = (image.Width - inRect2.Width) / 2;
+                    sourceRect.X = (image.Width - sourceRect.Width) / 2;
                     break;
                 case ContentAlignment.TopRight:
-                    inRect2.X = image.Width - inRect2.Width;
+                    sourceRect.X = image.Width - sourceRect.Width;
                     break;
                 case ContentAlignment.MiddleLeft:
-                    inRect2.Y = (image.Height - inRect2.Height) / 2;
+                    sourceRect.Y = (image.Height - sourceRect.Height) / 2;
                     break;
                 case ContentAlignment.MiddleCenter:
-                    inRect2.X = (image.Width - inRect2.Width) / 2;
-                    inRect2.Y = (image.Height - inRect2.Height) / 2;
+                    sourceRect.X = (image.Width - sourceRect.Width) / 2;
+                    sourceRect.Y = (image.Height - sourceRect.Height) / 2;
                     break;
                 case ContentAlignment.MiddleRight:
-                    inRect2.X = image.Width - inRect2.Width;
-                    inRect2.Y = (image.Height - inRect2.Height) / 2;
+                    sourceRect.X = image.Width - sourceRect.Width;
+                    sourceRect.Y = (image.Height - sourceRect.Height) / 2;
                     break;
                 case ContentAlignment.BottomLeft:
-                    inRect2.Y = image.Height - inRect2.Height;
+                    sourceRect.Y = image.Height - sourceRect.Height;
                     break;
                 case ContentAlignment.BottomCenter:
-                    inRect2.X = (image.Width - inRect2.Width) / 2;
-                    inRect2.Y = image.Height - inRect2.Height;
+                    sourceRect.X = (image.Width - sourceRect.Width) / 2;
+                    sourceRect.Y = image.Height - sourceRect.Height;
                     break;
                 case ContentAlignment.BottomRight:
-                    inRect2.X = image.Width - inRect2.Width;
-                    inRect2.Y = image.Height - inRect2.Height;
+                    sourceRect.X = image.Width - sourceRect.Width;
+                    sourceRect.Y = image.Height - sourceRect.Height;
                     break;
             }
             // A negative window origin means the image is smaller than the rectangle on that axis.
             // The image is then moved into the rectangle by that amount, and the window is clipped
             // to the image.
-            if (inRect2.X < 0)
-                rectangle.X -= inRect2.X;
-            if (inRect2.Y < 0)
-                rectangle.Y -= inRect2.Y;
-            inRect2 = Rectangle.Intersect(inRect1, inRect2);
+            if (sourceRect.X < 0)
+                rectangle.X -= sourceRect.X;
+            if (sourceRect.Y < 0)
+                rectangle.Y -= sourceRect.Y;
+            sourceRect = Rectangle.Intersect(imageRect, sourceRect);
 
             SetGraphicsHighQuality(graphics);
-            graphics.DrawImage(image, rectangle.X, rectangle.Y, inRect2, GraphicsUnit.Pixel);
+            graphics.DrawImage(image, rectangle.X, rectangle.Y, sourceRect, GraphicsUnit.Pixel);
         }
         #endregion
 
@@ -492,21 +492,21 @@ namespace Curtain.Framework.GDI
         public static Stream ZipImage(Image image, long quality, Size? size = null)
         {
             // Without a size, the image is encoded at its own size and no copy is made.
-            var changSize = true;
+            var changeSize = true;
             if (size == null)
             {
-                changSize = false;
+                changeSize = false;
                 size = image.Size;
             }
             Image img = image;
-            Bitmap image2 = null;
+            Bitmap resized = null;
             try
             {
-                if (changSize)
+                if (changeSize)
                 {
-                    image2 = new Bitmap(size.Value.Width, size.Value.Height);
-                    ImageHelper.Stretch(image, image2);
-                    img = image2;
+                    resized = new Bitmap(size.Value.Width, size.Value.Height);
+                    ImageHelper.Stretch(image, resized);
+                    img = resized;
                 }
                 using (var eps = new EncoderParameters(1))
                 {
@@ -529,8 +529,8 @@ namespace Curtain.Framework.GDI
             }
             finally
             {
-                if (image2 != null)
-                    image2.Dispose();
+                if (resized != null)
+                    resized.Dispose();
             }
         }
 		/// <summary>
@@ -612,7 +612,6 @@ namespace Curtain.Framework.GDI
                 globalClr--;
             }
 
-            //Part B
             bool hasGCExt = false, hasTransparency = false;
             while (true)
             {
@@ -628,14 +627,12 @@ namespace Curtain.Framework.GDI
                 if (buf[0] != 0x21)
                     break;
 
-                //Part C
                 ms.Read(buf, 0, 1);
                 outMs.Write(buf, 0, 1);
 
                 // 0xF9 is the Graphic Control Extension label.
                 hasGCExt = (buf[0] == 0xF9);
 
-                //Part D
                 while (true)
                 {
                     ms.Read(buf, 0, 1);
