@@ -20,21 +20,21 @@ namespace Curtain.Framework.Tests
         public void LoggersWriteDatedFilesByLevel()
         {
             string directory = NewDirectory();
-            Logger logger = Logger.CreateLogger("job14", directory);
-            Assert.Same(logger, Logger.CreateLogger("job14"));
+            Logger logger = Logger.CreateLogger("orders", directory);
+            Assert.Same(logger, Logger.CreateLogger("orders"));
             logger.OutputInfo("hello");
-            Logger.Warn("careful", "job14");
+            Logger.Warn("careful", "orders");
 
-            string info = File.ReadAllText(Path.Combine(directory, "job14_info_" + Today + ".log"));
+            string info = File.ReadAllText(Path.Combine(directory, "orders_info_" + Today + ".log"));
             Assert.Contains("[INFO ] " + Today, info);
             Assert.Contains("Message : hello", info);
             Assert.Contains(typeof(LoggerTests).FullName + "[Void LoggersWriteDatedFilesByLevel()]", info);
-            string warn = File.ReadAllText(Path.Combine(directory, "job14_warn_" + Today + ".log"));
+            string warn = File.ReadAllText(Path.Combine(directory, "orders_warn_" + Today + ".log"));
             Assert.Contains("Message : careful", warn);
             Assert.Contains(typeof(LoggerTests).FullName + "[Void LoggersWriteDatedFilesByLevel()]", warn);
             logger.StackFrameIndex = 1;
             logger.OutputInfo("outer");
-            info = File.ReadAllText(Path.Combine(directory, "job14_info_" + Today + ".log"));
+            info = File.ReadAllText(Path.Combine(directory, "orders_info_" + Today + ".log"));
             Assert.DoesNotContain("LoggersWriteDatedFilesByLevel", info.Substring(info.LastIndexOf("-----")));
 
             Assert.Same(Logger.DefaultLogger, Logger.CreateLogger(" ", directory));
